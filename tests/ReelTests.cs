@@ -57,5 +57,34 @@ namespace Aztec.Tests
                 yield return () => slotmachine.SlotState == SlotMachineState.Ready;
             }
         }
+
+        [Fact]
+        public void MatrixRulesForWildTransferScattersAndMystery()
+        {
+            PARS pars = new PARS();
+            pars.Initialize(10, 12);
+            SetReels(pars, false, S.Nine, S.Wild, S.Scatter, S.Mystery, S.Ten, S.Jack, S.Scatter, S.Jack, S.Jack, S.Jack);
+            SlotMatrix matrix = new SlotMatrix();
+            matrix.Generate(pars, false);
+            matrix.Prepare(false);
+            Assert.True(matrix.WildTransfer(1));
+            Assert.True(matrix.WildTransfer(6));
+            Assert.False(matrix.WildTransfer(7));
+            Assert.Equal(0, matrix.ScatterCountToLine(1));
+            Assert.Equal(4, matrix.ScatterCountToLine(5));
+            Assert.Equal(16, matrix.ScatterCountToLine(6));
+
+            matrix.Prepare(true);
+            Assert.Equal(S.Wild, matrix.GetValues(6, 11));
+            Assert.Equal(S.Jack, matrix.GetValues(7, 0));
+            Assert.Equal(4, matrix.ScatterCount);
+
+            matrix.PrepareMystery(S.King);
+            matrix.PrepareMystery(S.King);
+            Assert.True(matrix.Mystery);
+            Assert.Equal(S.King, matrix.GetValues(3, 3));
+            matrix.Prepare(false);
+            Assert.False(matrix.Mystery);
+        }
     }
 }

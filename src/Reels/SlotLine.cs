@@ -189,10 +189,15 @@ namespace Aztec.Reels
         }
 
         /// <summary>
-        /// Reveals the Mystery symbols shown as the symbol the slot machine drew.
+        /// Reveals the Mystery symbols shown as the symbol the slot machine drew, unless the reel
+        /// is turning wild.
         /// </summary>
         public void StartMystery()
         {
+            if (wildTransfering)
+            {
+                return;
+            }
             for (int row = 0; row < rows; row++)
             {
                 changed[row] = slots[row + 1] == SlotSymbol.Mystery ? slotmachine.mysterySymbol : slots[row + 1];

@@ -16,9 +16,9 @@ namespace Aztec.Reels
     /// </summary>
     public class WinLines : Widget
     {
-        private static readonly TimeSpan IntroTime = TimeSpan.FromMilliseconds(700);
+        private static readonly TimeSpan IntroTime = TimeSpan.FromMilliseconds(500);
 
-        private static readonly TimeSpan LineTime = TimeSpan.FromMilliseconds(1500);
+        private static readonly TimeSpan LineTime = TimeSpan.FromMilliseconds(1000);
 
         private static readonly Color[] Colors = { Color.Red, Color.Yellow, Color.Lime, Color.Cyan, Color.Magenta, Color.Orange };
 
