@@ -52,8 +52,15 @@ namespace RENNONEX.Core
             }
         }
 
+        /// <summary>
+        /// Plays the looping song from position, unless a song is playing.
+        /// </summary>
         public void PlaySong(string name, TimeSpan position)
         {
+            if (MediaPlayer.State == MediaState.Playing)
+            {
+                return;
+            }
             MediaPlayer.IsRepeating = true;
             MediaPlayer.Play(content.Load<Song>(Folder + name), position);
         }

@@ -14,7 +14,7 @@ namespace Aztec.Logic
         private bool mystery;
 
         /// <summary>
-        /// True once PrepareMystery replaced a Mystery symbol since the last Prepare.
+        /// True once PrepareMystery replaced a shown Mystery symbol since the last Prepare.
         /// </summary>
         public bool Mystery
         {
@@ -71,7 +71,7 @@ namespace Aztec.Logic
         {
             for (int reel = 0; reel < 10; reel++)
             {
-                for (int row = 0; row < 12; row++)
+                for (int row = 0; row < ReelInfo.Rows(reel + 1); row++)
                 {
                     if (values[reel, row] == SlotSymbol.Mystery)
                     {
