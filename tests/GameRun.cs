@@ -6,6 +6,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Aztec.Logic;
+using Aztec.Objects;
 using Aztec.Reels;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input.Touch;
@@ -46,7 +47,7 @@ namespace Aztec.Tests
             public override void Update(GameTime gameTime)
             {
                 Slotmachine slotmachine = ((AztecGame)Game).Screen.Slotmachine;
-                FirstReels ??= slotmachine.SlotLines.Select((line, reel) => Enumerable.Range(0, reel < 5 ? 4 : 12).Select(line.Symbol).ToArray()).ToArray();
+                FirstReels ??= slotmachine.SlotLines.Select((line, reel) => Enumerable.Range(0, ReelInfo.Rows(reel + 1)).Select(line.Symbol).ToArray()).ToArray();
                 if (steps == null && Scripts.TryTake(out var next))
                 {
                     slotmachine.PARSheet.Initialize(10, 12);
@@ -131,7 +132,7 @@ namespace Aztec.Tests
         {
             for (int reel = 0; reel < 10; reel++)
             {
-                for (int row = 0; row < (reel < 5 ? 4 : 12); row++)
+                for (int row = 0; row < (ReelInfo.Rows(reel + 1)); row++)
                 {
                     if (slotmachine.SlotLines[reel].Symbol(row) != matrix.GetValues(reel, row))
                     {

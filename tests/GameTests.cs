@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Aztec.Logic;
+using Aztec.Objects;
 using Aztec.Reels;
 using Xunit;
 using static Aztec.Tests.GameRun;
@@ -24,7 +25,7 @@ namespace Aztec.Tests
                     int[] strip = slotmachine.PARSheet.Strips[reel];
                     SlotSymbol[] shown = FirstReels[reel];
                     Assert.Contains(Enumerable.Range(0, strip.Length), stop =>
-                        Enumerable.Range(0, reel < 5 ? 4 : 12).All(row => (int)shown[row] == strip[(stop + row + 1) % strip.Length]));
+                        Enumerable.Range(0, ReelInfo.Rows(reel + 1)).All(row => (int)shown[row] == strip[(stop + row + 1) % strip.Length]));
                 }
             }
         }
