@@ -1156,18 +1156,12 @@ namespace Aztec.Reels
                 {
                     if (i < this.SlotLines.Count - 1)
                     {
-                        if (i == 4)
+                        // With more than two scatters by reel 4 the usual step is skipped,
+                        // since the scatter extension adds 3 instead.
+                        if (i != 4 || stopValuesTemp.ScatterCountToLine(i) <= 2)
                         {
-                            // With more than two scatters by reel 4 the usual step is skipped,
-                            // since the scatter extension adds 3 instead.
-                            if (stopValuesTemp.ScatterCountToLine(i) > 2)
-                            {
-                                continue;
-                            }
+                            RepositionReel(i);
                         }
-
-
-                        RepositionReel(i);
                     }
 
                 }
