@@ -551,16 +551,16 @@ namespace Aztec.Reels
             // and mystery symbols are applied to the second board before it stops.
             if (slotState == SlotMachineState.Spinning)
             {
-                bool flag = false;
+                bool spinning = false;
                 for (int i = 0; i < 5; i++)
                 {
                     if (!slotLines[i].Stopped)
                     {
-                        flag = true;
+                        spinning = true;
                         break;
                     }
                 }
-                if (!flag)
+                if (!spinning)
                 {
                     for (int i = 0; i < 5; i++)
                     {
@@ -586,18 +586,18 @@ namespace Aztec.Reels
                 }
 
 
-                flag = false;
+                spinning = false;
                 foreach (SlotLine line in slotLines)
                 {
                     if (!line.Stopped)
                     {
-                        flag = true;
+                        spinning = true;
                         break;
                     }
                 }
                 // Second check: all ten reels stopped. The reel-run sound is stopped once per spin
                 // via reelrunstopped.
-                if (!flag)
+                if (!spinning)
                 {
                     if (!reelrunstopped)
                     {
@@ -949,28 +949,28 @@ namespace Aztec.Reels
         /// </summary>
         protected void InitLines()
         {
-            int j = 185;
+            int x = 185;
             for (int i = 0; i < 5; i++)
             {
-                int k = 229;
+                int y = 229;
                 SlotLine line = new SlotLine(manager, this, i);
-                line.Position = new Vector2(j, k) + ReelInfo.ReelOffset;
+                line.Position = new Vector2(x, y) + ReelInfo.ReelOffset;
                 line.Visible = false;
                 line.OnStop += DoOnSlotStop;
                 slotLines.Add(line);
-                j += (int)(ReelInfo.ScaledWidth(i + 1) + 18 * ReelInfo.Scale(i + 1));
+                x += (int)(ReelInfo.ScaledWidth(i + 1) + 18 * ReelInfo.Scale(i + 1));
             }
 
-            j = 1267;
+            x = 1267;
             for (int i = 5; i < 10; i++)
             {
-                int k = 12;
+                int y = 12;
                 SlotLine line = new SlotLine(manager, this, i);
-                line.Position = new Vector2(j, k) + ReelInfo.ReelOffset;
+                line.Position = new Vector2(x, y) + ReelInfo.ReelOffset;
                 line.Visible = false;
                 line.OnStop += DoOnSlotStop;
                 slotLines.Add(line);
-                j += (int)(ReelInfo.ScaledWidth(i + 1) + 18 * ReelInfo.Scale(i + 1));
+                x += (int)(ReelInfo.ScaledWidth(i + 1) + 18 * ReelInfo.Scale(i + 1));
             }
         }       
 
@@ -1128,14 +1128,14 @@ namespace Aztec.Reels
         }
 
         /// <summary>
-        /// Sets each reel's spin length. Scale grows by one per reel, so later reels stop later;
+        /// Sets each reel's spin length. The scale grows by one per reel, so later reels stop later;
         /// after reels 3, 4, 6 or 8 with two or more scatters so far (and no wild transfer on the
         /// next reel) the next reel gets an extra 2 (or 3 after reel 4 with more than two scatters)
         /// and a scatter light.
         /// </summary>
         protected void StartSlotsSpinning()
         {
-            int Scale = 1;
+            int scale = 1;
             bool scatterlight = false;
 
             SlotMatrix stopValuesTemp = new SlotMatrix();
@@ -1143,14 +1143,14 @@ namespace Aztec.Reels
             this.StopValues.CopyTo(stopValuesTemp);
             stopValuesTemp.Prepare(true);
 
-            Action<int> RepositionReel = new Action<int>((col) =>
+            Action<int> IncreaseScale = new Action<int>((col) =>
             {
-                Scale++;
+                scale++;
             });
 
             for (int i = 0; i < this.SlotLines.Count; i++)
             {
-                slotLines[i].Spin(stopValues, Scale, scatterlight);                
+                slotLines[i].Spin(stopValues, scale, scatterlight);                
 
                 if (!scatterlight)
                 {
@@ -1160,7 +1160,7 @@ namespace Aztec.Reels
                         // since the scatter extension adds 3 instead.
                         if (i != 4 || stopValuesTemp.ScatterCountToLine(i) <= 2)
                         {
-                            RepositionReel(i);
+                            IncreaseScale(i);
                         }
                     }
 
@@ -1173,7 +1173,7 @@ namespace Aztec.Reels
 
                         if (i != 4)
                         {
-                            RepositionReel(i);
+                            IncreaseScale(i);
                         }
                     }
 
@@ -1189,11 +1189,11 @@ namespace Aztec.Reels
                     {
                         if (i == 4 && stopValuesTemp.ScatterCountToLine(i) > 2)
                         {
-                            Scale = Scale + 3;
+                            scale = scale + 3;
                         }
                         else
                         {
-                            Scale = Scale + 2;
+                            scale = scale + 2;
                         }
                         scatterlight = true;
                     }
