@@ -770,7 +770,7 @@ namespace Aztec.Reels
                 // The win-line texture holds both side panels; left half goes left of the main
                 // board, right half to its right.
                 spriteBatch.Draw(reels_winlines, new Vector2(105, 473), new Rectangle(0, 0, reels_winlines.Width / 2, reels_winlines.Height), FadeColor);
-                spriteBatch.Draw(reels_winlines, new Vector2(1190, 473), new Microsoft.Xna.Framework.Rectangle(reels_winlines.Width / 2, 0, reels_winlines.Width / 2, reels_winlines.Height), FadeColor);
+                spriteBatch.Draw(reels_winlines, new Vector2(1190, 473), new Rectangle(reels_winlines.Width / 2, 0, reels_winlines.Width / 2, reels_winlines.Height), FadeColor);
 
                 spriteBatch.Draw(gameBoard.Texture, new Vector2(174, 218),gameBoard.SourceRectangle(1), FadeColor);
                 spriteBatch.Draw(gameBoard.Texture, new Vector2(1260, 5), gameBoard.SourceRectangle(2), FadeColor);
@@ -985,7 +985,7 @@ namespace Aztec.Reels
                winLines.StopAnimation();
                 StopSlotAnimation();
                 manager.ContentByName("winanimation").Unload();
-                System.GC.Collect();
+                GC.Collect();
             }
         }
 
@@ -1003,8 +1003,6 @@ namespace Aztec.Reels
             canstop = false;
             if (slotState == SlotMachineState.Ready)
             {
-                payLines.Einsatz = Player.Logic.Einsatz;
-
                 waitframes = 3;
 
 
@@ -1024,7 +1022,7 @@ namespace Aztec.Reels
                 // Mystery symbol is drawn from 2..15, redrawn until it is neither Person symbol.
                 do
                 {
-                    mysterySymbol = (SlotSymbol)RENNONEX.Core.RNG.CasinoRNG.GetNumber(2, 15);
+                    mysterySymbol = (SlotSymbol)CasinoRNG.GetNumber(2, 15);
                 }
                 while (mysterySymbol == SlotSymbol.Person1 || mysterySymbol == SlotSymbol.Person2);
   
@@ -1054,7 +1052,7 @@ namespace Aztec.Reels
 
                 // Win multiple of the stake: above 50 gives mega, above 30 super, anything else a
                 // plain big-win label. Example: a win of 1200 on a stake of 20 is 60, a mega win.
-                float factor = (float)newWin / (float)this.Player.Logic.Einsatz;
+                float factor = (float)newWin / this.Player.Logic.Einsatz;
 
                 wintext.WinType = WinTextType.BigWin;
                 if (factor > 50)
@@ -1274,8 +1272,6 @@ namespace Aztec.Reels
             int[,] animationMap = new int[10, 12];
             // A local map is built here; the animationMap field is not used.
             payLines.ToAnimationMap(ref animationMap, scatterCount > 2 || Feature);
-
-            bool winalert = PayLines.WinAlert;
 
             for (int slotIndex = animationMap.GetLowerBound(0); slotIndex <= animationMap.GetUpperBound(0); slotIndex++)
             {
