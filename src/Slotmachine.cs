@@ -814,7 +814,7 @@ namespace Aztec.Reels
                         // second board.
                         Rectangle rect = new Rectangle(slotLines[i].SlotX, slotLines[i].SlotY(0), ReelInfo.ScaledWidth(i + 1), ReelInfo.ScaledHeight(i + 1) * ((i < 5) ? 4 : 12));
 
-                        spriteBatch.Draw(textureBlank, rect, new Color(0, 0, 0, 255));
+                        spriteBatch.Draw(textureBlank, rect, Color.Black);
 
                         
                     }
@@ -838,7 +838,7 @@ namespace Aztec.Reels
                 {
                     Rectangle rect = new Rectangle(slotLines[i].SlotX, slotLines[i].SlotY(0), ReelInfo.ScaledWidth(i + 1), ReelInfo.ScaledHeight(i + 1) * ((i < 5) ? 4 : 12));
 
-                    spriteBatch.Draw(textureBlank, rect, new Color(0, 0, 0, 0));
+                    spriteBatch.Draw(textureBlank, rect, Color.Transparent);
                 }
 
             }
